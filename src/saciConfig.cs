@@ -404,7 +404,7 @@ namespace ConfiguradorSaci
                                 childItemURL = "//configuration/appSettings/add[@key='PathCatalogsDoctosDigitales']";                                                                    //-- Mov. 11/08/2019
                                 List<Attribute> attributes4 = new List<Attribute>();
                                 attributes4.Add(new Attribute("key", "PathCatalogsDoctosDigitales"));
-                                attributes4.Add(new Attribute("value", ruta + @"\Extras\CatalogsDoctosDigitales.xml"));
+                                attributes4.Add(new Attribute("value", strdirSA + @"\Extras\CatalogsDoctosDigitales.xml"));
                                 AddNode(filename + ".config", parentItem, childItemURL, "add", attributes4);
 
                                 string childItemRDNC = "//configuration/appSettings/add[@key='RetencionNameSpaceCancel']";                                                              //-- Mov. 11/08/2019
@@ -1502,7 +1502,11 @@ namespace ConfiguradorSaci
                                                              select interfaceIp);
                                     }
                                 }
-                                if (IPAddresses.Count == 1)
+                                if (IPAddresses.Count == 0) //-- Sin direcciones en las tarjetas de red toma la ip de loopback
+                                {
+                                    ipaddress = strIP;
+                                }
+                                else if (IPAddresses.Count == 1)
                                 {
                                     ipaddress = IPAddresses[0].Address.ToString();
                                 }

@@ -46,14 +46,7 @@ namespace ConfiguradorSaci.Tests
                         try { new TcpClient("127.0.0.1", puerto).Close(); break; }
                         catch (SocketException) { Thread.Sleep(100); }
                     }
-                    ProcessStartInfo configurador = new ProcessStartInfo("mono",
-                        "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfiguradorSaci.exe") + "\" 127.0.0.1," + puerto + " usuario clave");
-                    configurador.UseShellExecute = false;
-                    configurador.WorkingDirectory = inst.Carpeta;
-                    using (Process programa = Process.Start(configurador))
-                    {
-                        Assert.True(programa.WaitForExit(60000));
-                    }
+                    inst.Corre("mono", "ConfiguradorSaci.exe 127.0.0.1," + puerto + " usuario clave");
                     sql.Kill();
                     salida = sql.StandardOutput.ReadToEnd();
                 }

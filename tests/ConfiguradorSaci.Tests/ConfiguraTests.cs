@@ -101,6 +101,21 @@ namespace ConfiguradorSaci.Tests
         }
 
         [Fact]
+        public void SinDireccionesDeRedElUriTemporalTomaLaDeLoopback()
+        {
+            using (Instalacion inst = new Instalacion())
+            {
+                Instalacion.Registro("LORLEREL I Almacen Digital", "TIPOINSTALACION", "300");
+                inst.Escribe(SA + "Saci.config", @"    <add key=""temporallyUri"" value=""http://viejo:[port]/temporally/""/>");
+
+                // en una red propia, que solo tiene loopback
+                inst.Corre("unshare", "-rn mono ConfiguradorSaci.exe");
+
+                Assert.Equal(new[] { @"    <add key=""temporallyUri"" value=""http://127.0.0.1:[port]/temporally/""/>" }, inst.Lee(SA + "Saci.config"));
+            }
+        }
+
+        [Fact]
         public void ClienteRecibeRutasDeDatosYEndpointsDeEsteEquipo()
         {
             using (Instalacion inst = new Instalacion())

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Microsoft.Win32;
 using Xunit;
@@ -50,6 +51,19 @@ namespace ConfiguradorSaci.Tests
             {
                 llave.SetValue(nombre, valor);
                 llave.Flush();
+            }
+        }
+
+        // Corre el configurador compilado en la carpeta de la instalación, como lo corre el instalador
+        public void Corre(string comando, string argumentos)
+        {
+            ProcessStartInfo inicio = new ProcessStartInfo(comando, argumentos.Replace("ConfiguradorSaci.exe",
+                "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ConfiguradorSaci.exe") + "\""));
+            inicio.UseShellExecute = false;
+            inicio.WorkingDirectory = Carpeta;
+            using (Process programa = Process.Start(inicio))
+            {
+                Assert.True(programa.WaitForExit(60000));
             }
         }
 

@@ -43,6 +43,8 @@ namespace ConfiguradorSaci.Tests
                 Assert.Equal("true", Valor(inst, SA + "Saci.config", "//add[@key='ProxyPassword_Crypto']"));
                 Assert.Null(Valor(inst, SA + "Fiscal.config", "//add[@key='URLCancelacionCFD']"));
                 Assert.NotNull(Valor(inst, SA + "Fiscal.config", "//add[@key='URLRetenciones']"));
+                Assert.Equal(Path.Combine(inst.Servidor, "Servidor de Aplicaciones") + @"\Extras\CatalogsDoctosDigitales.xml",
+                    Valor(inst, SA + "Fiscal.config", "//add[@key='PathCatalogsDoctosDigitales']"));
                 Assert.Equal("Compras|Gastos|Gastos fijos", Valor(inst, SA + "DigitalStorage.config", "//add[@key='Procesos']"));
                 Assert.Equal(CryptoProvider.Encrypt("bdd"), Valor(inst, "inst/ConfiguradorADD/ConfigurationClient.config", "//add[@key='password']"));
                 Assert.Equal("00:05:00", Valor(inst, SA + "Saci.exe.config", "//binding[@name='BasicHttpBinding_IStampServiceDocStyle']", "sendTimeout"));
