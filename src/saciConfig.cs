@@ -580,13 +580,13 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, @strCarpetaMigrador + strSACI))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strSACI))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strCarpetaMigrador + strSACI); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strSACI); //--Mod. 28/10/2018
                 }
-                else if (File.Exists(Path.Combine(valFDP, @strSACI))) //--Mod. 28/10/2018
+                else if (File.Exists(Path.Combine(valFDP, strSACI))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strSACI); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strSACI); //--Mod. 28/10/2018
                 }
                 else
                 {
@@ -658,7 +658,7 @@ namespace ConfiguradorSaci
                                             if (LineaArchivo.Contains("ServiceLoader") & LineaArchivo.Contains("ServiceLoader.xml") & LineaArchivo.Contains("<add"))
                                             {
                                                 nuevaCadena = @"    <add key=""ServiceLoader"" value=""";
-                                                nuevaCadena = nuevaCadena + @RutaExtraeCarpeta + @"ServiceLoader.xml""/>"; //--Mod. 28/10/2018
+                                                nuevaCadena = nuevaCadena + RutaExtraeCarpeta + @"ServiceLoader.xml""/>"; //--Mod. 28/10/2018
                                                 TextoEnviado.Append(nuevaCadena + "\r\n");
                                             }
                                             else
@@ -700,14 +700,14 @@ namespace ConfiguradorSaci
                 }
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valueFP, @strFD)))
+                if (File.Exists(Path.Combine(valueFP, strFD)))
                 {
-                    RutaArchivosConf = Path.Combine(valueFP, @strFD);
+                    RutaArchivosConf = Path.Combine(valueFP, strFD);
                 }
                 else
-                    if (File.Exists(Path.Combine(valueFP, @strRPTCLD)))
+                    if (File.Exists(Path.Combine(valueFP, strRPTCLD)))
                     {
-                        RutaArchivosConf = Path.Combine(valueFP, @strRPTCLD); //--Mov 28/10/2018
+                        RutaArchivosConf = Path.Combine(valueFP, strRPTCLD); //--Mov 28/10/2018
                     }
                     else
                     {
@@ -783,9 +783,9 @@ namespace ConfiguradorSaci
                 //Configuramos Visor (Magic)
 
                 RutaArchivosConf = "";
-                if (File.Exists(Path.Combine(valueFP, @strVIEWCLD)))
+                if (File.Exists(Path.Combine(valueFP, strVIEWCLD)))
                 {
-                    RutaArchivosConf = Path.Combine(valueFP, @strVIEWCLD);
+                    RutaArchivosConf = Path.Combine(valueFP, strVIEWCLD);
                 }
                 else //--Mov 28/10/2018
                 {
@@ -854,9 +854,9 @@ namespace ConfiguradorSaci
                 TextoEnviado.Clear();
 
                 RutaArchivosConf = "";
-                if (File.Exists(Path.Combine(valueFP, @strViewer)))
+                if (File.Exists(Path.Combine(valueFP, strViewer)))
                 {
-                    RutaArchivosConf = Path.Combine(valueFP, @strViewer);
+                    RutaArchivosConf = Path.Combine(valueFP, strViewer);
                 }
                 else //--Mov 28/10/2018
                 {
@@ -926,9 +926,9 @@ namespace ConfiguradorSaci
                 TextoEnviado.Clear();
 
                 RutaArchivosConf = "";
-                if (File.Exists(Path.Combine(valueFP, @strReportFromViewer)))
+                if (File.Exists(Path.Combine(valueFP, strReportFromViewer)))
                 {
-                    RutaArchivosConf = Path.Combine(valueFP, @strReportFromViewer);
+                    RutaArchivosConf = Path.Combine(valueFP, strReportFromViewer);
                 }
                 else //--Mov 28/10/2018
                 {
@@ -1021,13 +1021,13 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, @strCarpetaMigrador + strSACICFG))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strSACICFG))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strCarpetaMigrador + strSACICFG); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strSACICFG); //--Mod. 28/10/2018
                 }
-                else if (File.Exists(Path.Combine(valFDP, @strSACICFG))) //--Mod. 28/10/2018
+                else if (File.Exists(Path.Combine(valFDP, strSACICFG))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strSACICFG); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strSACICFG); //--Mod. 28/10/2018
                 }
                 else
                 {
@@ -1047,7 +1047,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + @strCarpetaMigrador; 
+                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador; 
 
 
                 TextoEnviado.Clear();
@@ -1329,13 +1329,13 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, @strCarpetaMigrador + strREPORTING))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strREPORTING))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strCarpetaMigrador + strREPORTING); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strREPORTING); //--Mod. 28/10/2018
                 }
-                else if (File.Exists(Path.Combine(valFDP, @strREPORTING))) //--Mod. 28/10/2018
+                else if (File.Exists(Path.Combine(valFDP, strREPORTING))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strREPORTING); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strREPORTING); //--Mod. 28/10/2018
                 }
                 else
                 {
@@ -1422,13 +1422,13 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, @strCarpetaMigrador + strSACI)))
+                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strSACI)))
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strCarpetaMigrador + strSACI);
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strSACI);
                 }
-                else if (File.Exists(Path.Combine(valFDP, @strSACI)))
+                else if (File.Exists(Path.Combine(valFDP, strSACI)))
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strSACI);
+                    RutaArchivosConf = Path.Combine(valFDP, strSACI);
                 }
                 else
                 {
@@ -1445,7 +1445,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + @strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
                 TextoEnviado.Clear();
 
                 foreach (string LineaArchivo in contenidoArr)
@@ -1572,13 +1572,13 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, @strCarpetaMigrador + strDIGSTORAGE))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strDIGSTORAGE))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strCarpetaMigrador + strDIGSTORAGE); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strDIGSTORAGE); //--Mod. 28/10/2018
                 }
-                else if (File.Exists(Path.Combine(valFDP, @strDIGSTORAGE))) //--Mod. 28/10/2018
+                else if (File.Exists(Path.Combine(valFDP, strDIGSTORAGE))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strDIGSTORAGE); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strDIGSTORAGE); //--Mod. 28/10/2018
                 }
                 else
                 {
@@ -1595,7 +1595,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + @strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
                 TextoEnviado.Clear();
                 bool esProcesos = false;
                 bool esDias = false;
@@ -1713,13 +1713,13 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, @strCarpetaMigrador + strFISCAL))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strFISCAL))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strCarpetaMigrador + strFISCAL); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strFISCAL); //--Mod. 28/10/2018
                 }
-                else if (File.Exists(Path.Combine(valFDP, @strFISCAL))) //--Mod. 28/10/2018
+                else if (File.Exists(Path.Combine(valFDP, strFISCAL))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strFISCAL); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strFISCAL); //--Mod. 28/10/2018
                 }
                 else
                 {
@@ -1736,7 +1736,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + @strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
                 TextoEnviado.Clear();                
 
                 foreach (string LineaArchivo in contenidoArr)
@@ -1803,13 +1803,13 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, @strCarpetaMigrador + strDELIVERY))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strDELIVERY))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strCarpetaMigrador + strDELIVERY); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strDELIVERY); //--Mod. 28/10/2018
                 }
-                else if (File.Exists(Path.Combine(valFDP, @strDELIVERY))) //--Mod. 28/10/2018
+                else if (File.Exists(Path.Combine(valFDP, strDELIVERY))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strDELIVERY); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strDELIVERY); //--Mod. 28/10/2018
                 }
                 else
                 {
@@ -1826,7 +1826,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + @strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
                 TextoEnviado.Clear();
                 
 
@@ -1879,13 +1879,13 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, @strCarpetaMigrador + strSECURITY))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strSECURITY))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strCarpetaMigrador + strSECURITY); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strSECURITY); //--Mod. 28/10/2018
                 }
-                else if (File.Exists(Path.Combine(valFDP, @strSECURITY))) //--Mod. 28/10/2018
+                else if (File.Exists(Path.Combine(valFDP, strSECURITY))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strSECURITY); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strSECURITY); //--Mod. 28/10/2018
                 }
                 else
                 {
@@ -1902,7 +1902,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + @strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
                 TextoEnviado.Clear();
 
                 foreach (string LineaArchivo in contenidoArr)
@@ -1955,9 +1955,9 @@ namespace ConfiguradorSaci
                 {
                     RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador2 + strAPPMIGRADORDOCTOS); 
                 }
-                else if (File.Exists(Path.Combine(valFDP, @strAPPMIGRADORDOCTOS))) 
+                else if (File.Exists(Path.Combine(valFDP, strAPPMIGRADORDOCTOS))) 
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, @strAPPMIGRADORDOCTOS); 
+                    RutaArchivosConf = Path.Combine(valFDP, strAPPMIGRADORDOCTOS); 
                 }
                 else
                 {
