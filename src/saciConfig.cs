@@ -546,8 +546,8 @@ namespace ConfiguradorSaci
             string strAPPMIGRADORDOCTOS = "Importador_Documentos.exe.config";    //--Mov. 01/04/2019
 
             // 
-            string strCarpetaMigrador = Path.Combine("Servidor de Aplicaciones\\");    //--Mod. 10/07/2019
-            string strCarpetaMigrador2 = Path.Combine("ConvertidorADD\\");     //--Mov. 01/04/2019
+            string strCarpetaServidor = Path.Combine("Servidor de Aplicaciones\\");    //--Mod. 10/07/2019
+            string strCarpetaConvertidor = Path.Combine("ConvertidorADD\\");     //--Mov. 01/04/2019
 
             // Claves para acceder al Registry de windows
             const string userRoot = @"HKEY_LOCAL_MACHINE\SOFTWARE\Computación en Acción, SA CV\LORLEREL I Servidor de Aplicaciones\";
@@ -580,9 +580,9 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strSACI))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaServidor + strSACI))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strSACI); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaServidor + strSACI); //--Mod. 28/10/2018
                 }
                 else if (File.Exists(Path.Combine(valFDP, strSACI))) //--Mod. 28/10/2018
                 {
@@ -1021,9 +1021,9 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strSACICFG))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaServidor + strSACICFG))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strSACICFG); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaServidor + strSACICFG); //--Mod. 28/10/2018
                 }
                 else if (File.Exists(Path.Combine(valFDP, strSACICFG))) //--Mod. 28/10/2018
                 {
@@ -1047,7 +1047,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador; 
+                string RutaExtraeCarpeta = valFDP + strCarpetaServidor; 
 
 
                 TextoEnviado.Clear();
@@ -1329,9 +1329,9 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strREPORTING))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaServidor + strREPORTING))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strREPORTING); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaServidor + strREPORTING); //--Mod. 28/10/2018
                 }
                 else if (File.Exists(Path.Combine(valFDP, strREPORTING))) //--Mod. 28/10/2018
                 {
@@ -1422,9 +1422,9 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strSACI)))
+                if (File.Exists(Path.Combine(valFDP, strCarpetaServidor + strSACI)))
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strSACI);
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaServidor + strSACI);
                 }
                 else if (File.Exists(Path.Combine(valFDP, strSACI)))
                 {
@@ -1445,7 +1445,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaServidor;
                 TextoEnviado.Clear();
 
                 foreach (string LineaArchivo in contenidoArr)
@@ -1572,9 +1572,9 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strDIGSTORAGE))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaServidor + strDIGSTORAGE))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strDIGSTORAGE); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaServidor + strDIGSTORAGE); //--Mod. 28/10/2018
                 }
                 else if (File.Exists(Path.Combine(valFDP, strDIGSTORAGE))) //--Mod. 28/10/2018
                 {
@@ -1595,7 +1595,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaServidor;
                 TextoEnviado.Clear();
                 bool esProcesos = false;
                 bool esDias = false;
@@ -1713,9 +1713,9 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strFISCAL))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaServidor + strFISCAL))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strFISCAL); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaServidor + strFISCAL); //--Mod. 28/10/2018
                 }
                 else if (File.Exists(Path.Combine(valFDP, strFISCAL))) //--Mod. 28/10/2018
                 {
@@ -1736,7 +1736,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaServidor;
                 TextoEnviado.Clear();                
 
                 foreach (string LineaArchivo in contenidoArr)
@@ -1803,9 +1803,9 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strDELIVERY))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaServidor + strDELIVERY))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strDELIVERY); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaServidor + strDELIVERY); //--Mod. 28/10/2018
                 }
                 else if (File.Exists(Path.Combine(valFDP, strDELIVERY))) //--Mod. 28/10/2018
                 {
@@ -1826,7 +1826,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaServidor;
                 TextoEnviado.Clear();
                 
 
@@ -1879,9 +1879,9 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador + strSECURITY))) //--Mod. 28/10/2018
+                if (File.Exists(Path.Combine(valFDP, strCarpetaServidor + strSECURITY))) //--Mod. 28/10/2018
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador + strSECURITY); //--Mod. 28/10/2018
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaServidor + strSECURITY); //--Mod. 28/10/2018
                 }
                 else if (File.Exists(Path.Combine(valFDP, strSECURITY))) //--Mod. 28/10/2018
                 {
@@ -1902,7 +1902,7 @@ namespace ConfiguradorSaci
                 {
                     valFDP += @"\";
                 }
-                string RutaExtraeCarpeta = valFDP + strCarpetaMigrador;
+                string RutaExtraeCarpeta = valFDP + strCarpetaServidor;
                 TextoEnviado.Clear();
 
                 foreach (string LineaArchivo in contenidoArr)
@@ -1951,9 +1951,9 @@ namespace ConfiguradorSaci
 
                 string RutaArchivosConf = "";
                 StringBuilder TextoEnviado = new StringBuilder();
-                if (File.Exists(Path.Combine(valFDP, strCarpetaMigrador2 + strAPPMIGRADORDOCTOS))) 
+                if (File.Exists(Path.Combine(valFDP, strCarpetaConvertidor + strAPPMIGRADORDOCTOS))) 
                 {
-                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaMigrador2 + strAPPMIGRADORDOCTOS); 
+                    RutaArchivosConf = Path.Combine(valFDP, strCarpetaConvertidor + strAPPMIGRADORDOCTOS); 
                 }
                 else if (File.Exists(Path.Combine(valFDP, strAPPMIGRADORDOCTOS))) 
                 {
