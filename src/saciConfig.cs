@@ -546,8 +546,8 @@ namespace ConfiguradorSaci
             string strAPPMIGRADORDOCTOS = "Importador_Documentos.exe.config";    //--Mov. 01/04/2019
 
             // 
-            string strCarpetaServidor = Path.Combine("Servidor de Aplicaciones\\");    //--Mod. 10/07/2019
-            string strCarpetaConvertidor = Path.Combine("ConvertidorADD\\");     //--Mov. 01/04/2019
+            string strCarpetaServidor = "Servidor de Aplicaciones\\";    //--Mod. 10/07/2019
+            string strCarpetaConvertidor = "ConvertidorADD\\";     //--Mov. 01/04/2019
 
             // Claves para acceder al Registry de windows
             const string userRoot = @"HKEY_LOCAL_MACHINE\SOFTWARE\Computación en Acción, SA CV\LORLEREL I Servidor de Aplicaciones\";
