@@ -1498,7 +1498,7 @@ namespace ConfiguradorSaci
                                                              interfaceIp.IsDnsEligible &&
                                                              interfaceIp.Address.ToString().Length > 7 &&
                                                              !interfaceIp.Address.ToString().Contains("ocal") &&
-                                                             !interfaceIp.Address.ToString().Contains("127.0.0.1")
+                                                             !interfaceIp.Address.ToString().Contains(strIP)
                                                              select interfaceIp);
                                     }
                                 }
